@@ -415,15 +415,14 @@ public class Arena : Scene
                 if (allPlayers[i] == null)
                     break;
 
-                // Indicator index i follows join order, not device order. If ArrowKeys joins and
-                // WASD does not, player 0 gets the WASD sprite. The sprite tint then differs from
-                // the player's colour, which is set from the device.
-                inputSprites[i].Position = new Vector2f(allPlayers[i].Collider.ShapeCenter.X, allPlayers[i].Collider.ShapeCenter.Y - inputSpriteYOffset);
+                // Each player's indicator is its own device's sprite, since inputSprites follows the
+                // order of Player.PlayerInput.
+                inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(allPlayers[i].Collider.ShapeCenter.X, allPlayers[i].Collider.ShapeCenter.Y - inputSpriteYOffset);
                     
                 // When the countdown ends, indicators are moved to the world origin, which serves
                 // as their parking position until a player leaves the screen.
                 if (curCountDown <= 0)
-                    inputSprites[i].Position = new Vector2f();
+                    inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f();
             }
         }
         else
@@ -452,28 +451,28 @@ public class Arena : Scene
                     // A player past a side edge and also above the top edge gets the indicator
                     // pinned to that top corner, moved inward by outsideOfBoundsInnset.
                     if (allPlayers[i].Collider.ShapeCenter.Y < CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsOffset)
-                        inputSprites[i].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X - (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset,
+                        inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X - (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset,
                             CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset);
                     else
-                        inputSprites[i].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X - (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset
+                        inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X - (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset
                             , allPlayers[i].Collider.ShapeCenter.Y);
                         
                 }
                 else if (allPlayers[i].Collider.ShapeCenter.X > CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsOffset)
                 {
                     if (allPlayers[i].Collider.ShapeCenter.Y < CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsOffset)
-                        inputSprites[i].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsInnset,
+                        inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsInnset,
                             CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset);
                     else
-                        inputSprites[i].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsInnset
+                        inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsInnset
                             , allPlayers[i].Collider.ShapeCenter.Y);
                 }
                 else if (allPlayers[i].Collider.ShapeCenter.Y < CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsOffset)
                 {
-                    inputSprites[i].Position = new Vector2f(allPlayers[i].Collider.ShapeCenter.X, CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset);
+                    inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(allPlayers[i].Collider.ShapeCenter.X, CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset);
                 }
                 else
-                inputSprites[i].Position = new Vector2f();
+                inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f();
             }
 
             // Death Animations
@@ -523,7 +522,7 @@ public class Arena : Scene
                 // null.
                 if (allPlayers[i].Collider.ShapeCenter.Y > deathZonePosition + deathZoneOffset)
                 {
-                    inputSprites[i].Position = new Vector2f();
+                    inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f();
                     allPlayers[i].Collider.OutlineColor = deadPlayerColor;
                     allPlayers[i].playerInput = Player.PlayerInput.Locked;
                     allPlayers[i] = null;
@@ -534,7 +533,8 @@ public class Arena : Scene
             // Only one player left
             if (index <= 1)
             {
-                // Find Living Players
+                // Find Living Players; Locked stays when nobody is left
+                winner = Player.PlayerInput.Locked;
                 foreach (Player p in allPlayers)
                 {
                     if (p != null)

@@ -148,9 +148,8 @@ public class Button : GameObject
         buttonRect.Scale = Scale;
         window.Draw(buttonRect);
 
-        // Horizontal offset of half the width assumes the rectangle origin is its left edge; with
-        // the centred origin set in the constructor the label shifts right by half the width.
-        text.Position = Position + new Vector2f(buttonRect.Size.X / 2, -5);
+        // The rectangle's origin is its centre, so the label's centred origin goes on Position.
+        text.Position = Position + new Vector2f(0, -5);
         text.Scale = Scale;
         window.Draw(text);
     }
