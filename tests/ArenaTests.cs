@@ -1,3 +1,5 @@
+using System.Reflection;
+using SFML.Graphics;
 using SFML.System;
 using SoftBodyPhysics;
 using Xunit;
@@ -10,8 +12,7 @@ public class ArenaTests
         foreach (string device in devices)
             MainMenu.AllJoinedInputDevices[device] = true;
         TestGame.Load("Arena");
-        // The 3-2-1 countdown.
-        TestGame.RunFor(1.6f);
+        TestGame.RunFor(0.3f);
         return TestGame.Current.allGameObjects.OfType<Player>().ToList();
     }
 
@@ -35,7 +36,15 @@ public class ArenaTests
         List<Player> players = StartRound("ArrowKeys", "Controller1");
         Assert.Equal(new[] { Player.PlayerInput.ArrowKeys, Player.PlayerInput.Controller1 },
             players.Select(p => p.playerInput));
+        // During the countdown each player's own device sprite hangs above it.
+        Sprite[] indicators = (Sprite[])typeof(Arena).GetField("inputSprites", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .GetValue(TestGame.Current)!;
+        Assert.Equal(players[0].Collider.ShapeCenter.X, indicators[1].Position.X);
+        Assert.Equal(players[1].Collider.ShapeCenter.X, indicators[2].Position.X);
+        Assert.Equal(new Vector2f(), indicators[0].Position);
 
+        // The rest of the 3-2-1 countdown.
+        TestGame.RunFor(1.3f);
         Sink(players[1]);
         TestGame.RunFor(0.1f);
         Assert.Equal(Player.PlayerInput.Locked, players[1].playerInput);
@@ -48,6 +57,7 @@ public class ArenaTests
     {
         Arena.winner = Player.PlayerInput.WASD;
         List<Player> players = StartRound("WASD", "ArrowKeys");
+        TestGame.RunFor(1.3f);
         Sink(players[0]);
         Sink(players[1]);
         TestGame.RunFor(0.1f);

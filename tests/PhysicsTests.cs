@@ -1,0 +1,88 @@
+using SFML.Graphics;
+using SFML.System;
+using SoftBodyPhysics;
+using Xunit;
+
+public class PhysicsTests : IDisposable
+{
+    public PhysicsTests()
+    {
+        SoftBodyCollisionManager.Instance.allSoftbodies.Clear();
+    }
+
+    public void Dispose() => SoftBodyCollisionManager.Instance.allSoftbodies.Clear();
+
+    private class Recorder : GameObject
+    {
+        public int touches;
+        public override void OnSoftBodyColission(SoftBody other) => touches++;
+    }
+
+    [Fact]
+    public void PointMassStepSnapsClampsFallsMovesThenDrags()
+    {
+        PointMass pm = new PointMass(new Vector2f(), 0.5f) { Velocity = new Vector2f(10, 0.3f) };
+        pm.FixedUpdate();
+        Assert.Equal(new Vector2f(10, 2.5f), pm.Position);
+        Assert.Equal(9.7f, pm.Velocity.X, 4);
+        Assert.Equal(2.425f, pm.Velocity.Y, 4);
+
+        PointMass fast = new PointMass(new Vector2f(), 0) { Velocity = new Vector2f(-80, float.NaN) };
+        fast.FixedUpdate();
+        Assert.Equal(new Vector2f(), fast.Position);
+        fast.Velocity = new Vector2f(-80, 0);
+        fast.FixedUpdate();
+        Assert.Equal(new Vector2f(-50, 0), fast.Position);
+    }
+
+    [Fact]
+    public void SpringsPullTowardTheirRest()
+    {
+        TimeManager.Instance.Update();
+        Thread.Sleep(20);
+        TimeManager.Instance.Update();
+        float dt = TimeManager.Instance.GetDeltaTime();
+
+        PointMass held = new PointMass(new Vector2f(10, 0), 1);
+        new FixedSpring(held, new Vector2f(), 1, 0).Update();
+        Assert.Equal(-10 * dt, held.Velocity.X, 4);
+
+        PointMass a = new PointMass(new Vector2f(0, 0), 1);
+        PointMass b = new PointMass(new Vector2f(10, 0), 1);
+        PointSpring spring = new PointSpring(a, b, 1, 0);
+        b.Position = new Vector2f(20, 0);
+        spring.Update();
+        Assert.Equal(new Vector2f(0.5f, 0), a.Velocity);
+        Assert.Equal(new Vector2f(-0.5f, 0), b.Velocity);
+
+        PointMass anchor = new PointMass(new Vector2f(0, 0), 0);
+        new PointSpring(anchor, b, 1, 0);
+        Assert.Equal(new Vector2f(), anchor.Velocity);
+    }
+
+    [Fact]
+    public void IntrudingPointIsPushedOutAndBothOwnersAreTold()
+    {
+        Recorder wallOwner = new Recorder();
+        Recorder wedgeOwner = new Recorder();
+        SoftBody wall = new SoftBody(new[]
+        {
+            new PointMass(new Vector2f(0, 0), 0), new PointMass(new Vector2f(100, 0), 0),
+            new PointMass(new Vector2f(100, 100), 0), new PointMass(new Vector2f(0, 100), 0)
+        }, Color.White, 0) { Parent = wallOwner };
+        SoftBody wedge = new SoftBody(new[]
+        {
+            new PointMass(new Vector2f(40, -50)), new PointMass(new Vector2f(60, -50)), new PointMass(new Vector2f(50, 10))
+        }, Color.Red) { Parent = wedgeOwner };
+
+        SoftBodyCollisionManager.Instance.Update();
+        // 10 deep below the top edge, pushed 11 back out through it.
+        Assert.Equal(new Vector2f(50, -1), wedge.Shape[2].Position);
+        Assert.Equal(new Vector2f(100, 0), wall.Shape[1].Position);
+        Assert.Equal(1, wallOwner.touches);
+        Assert.Equal(1, wedgeOwner.touches);
+
+        SoftBodyCollisionManager.Instance.Update();
+        Assert.Equal(1, wallOwner.touches);
+    }
+}
