@@ -35,9 +35,8 @@ public class Player : GameObject
     // Read each frame in Update, which the arena runs only after its countdown, and applied in
     // the fixed steps.
     private float direction;
-    private bool jump;
     /// <summary>
-    /// Set by the collision manager after each fixed step and used up by the next one.
+    /// Set by the collision manager after each fixed step and cleared by the next one or a jump.
     /// </summary>
     private bool touchingBody;
 
@@ -58,19 +57,25 @@ public class Player : GameObject
         Collider.Parent = this;
     }
 
+    /// <summary>
+    /// Jumps before the frame's fixed steps, so the points leave the body they touch before the
+    /// collision manager could reflect their velocity back into it.
+    /// </summary>
     public override void Update()
     {
-        (direction, jump) = ReadInput();
+        (direction, bool jump) = ReadInput();
+        if (jump && touchingBody)
+        {
+            foreach (PointMass pm in Collider.Shape)
+                pm.Velocity = new Vector2f(pm.Velocity.X, -jumpForce);
+            touchingBody = false;
+        }
     }
 
     public override void FixedUpdate()
     {
         foreach (PointMass pm in Collider.Shape)
-        {
             pm.Velocity += new Vector2f(direction * moveSpeed, 0);
-            if (jump && touchingBody)
-                pm.Velocity = new Vector2f(pm.Velocity.X, -jumpForce);
-        }
         touchingBody = false;
     }
 

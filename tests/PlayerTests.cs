@@ -50,24 +50,37 @@ public class PlayerTests : IDisposable
     [Fact]
     public void JumpsOnlyOffABodyItTouched()
     {
+        TestGame.Load("PlayerScene");
         Player player = NewPlayer(Player.PlayerInput.ArrowKeys);
-        Step(player, "Up");
-        Assert.All(player.Collider.Shape, pm => Assert.Equal(0, pm.Velocity.Y));
-
-        // The ring's lowest point, (0, 50), lies inside this floor.
-        new SoftBody(new[]
+        SoftBody floor = new SoftBody(new[]
         {
-            new PointMass(new Vector2f(-100, 40), 0), new PointMass(new Vector2f(100, 40), 0),
-            new PointMass(new Vector2f(100, 200), 0), new PointMass(new Vector2f(-100, 200), 0)
+            new PointMass(new Vector2f(-300, 300), 0), new PointMass(new Vector2f(300, 300), 0),
+            new PointMass(new Vector2f(300, 500), 0), new PointMass(new Vector2f(-300, 500), 0)
         }, Color.White, 0);
-        SoftBodyCollisionManager.Instance.Update();
-        Step(player, "Up");
-        Assert.All(player.Collider.Shape, pm => Assert.Equal(-50, pm.Velocity.Y));
+        // In the order Arena adds its objects.
+        TestGame.Current.allGameObjects.AddRange(floor.Shape);
+        TestGame.Current.allGameObjects.Add(floor);
+        TestGame.Current.allGameObjects.AddRange(player.Collider.Shape);
+        TestGame.Current.allGameObjects.Add(player.Collider);
+        TestGame.Current.allGameObjects.Add(player);
+        try
+        {
+            TestGame.Xdo("keydown Up");
+            TestGame.RunFor(0.15f);
+            Assert.True(player.Collider.ShapeCenter.Y > 0);
 
-        // The touch is used up by that step.
-        foreach (PointMass pm in player.Collider.Shape)
-            pm.Velocity = new Vector2f();
-        Step(player, "Up");
-        Assert.All(player.Collider.Shape, pm => Assert.Equal(0, pm.Velocity.Y));
+            TestGame.Xdo("keyup Up");
+            TestGame.RunFor(1);
+            float resting = player.Collider.ShapeCenter.Y;
+            Assert.InRange(resting, 200, 300);
+
+            TestGame.Xdo("keydown Up");
+            TestGame.RunFor(0.25f);
+            Assert.True(player.Collider.ShapeCenter.Y < resting - 100);
+        }
+        finally
+        {
+            TestGame.Xdo("keyup Up");
+        }
     }
 }
