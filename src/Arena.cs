@@ -365,6 +365,8 @@ public class Arena : Scene
             fxCountDown = new Sound(AssetManager.Instance.GetSoundBuffer("Land"));
 
         }
+        // From here on inputSprites follows allPlayers: index i is the i-th player's own device sprite.
+        inputSprites = allPlayers.TakeWhile(p => p != null).Select(p => inputSprites[(int)p.playerInput]).ToArray();
     }
 
     public override void Update()
@@ -415,14 +417,14 @@ public class Arena : Scene
                 if (allPlayers[i] == null)
                     break;
 
-                // Each player's indicator is its own device's sprite, since inputSprites follows the
-                // order of Player.PlayerInput.
-                inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(allPlayers[i].Collider.ShapeCenter.X, allPlayers[i].Collider.ShapeCenter.Y - inputSpriteYOffset);
+                // Indicator index i follows join order, as allPlayers does, so each player gets its
+                // own device's sprite in its own colour.
+                inputSprites[i].Position = new Vector2f(allPlayers[i].Collider.ShapeCenter.X, allPlayers[i].Collider.ShapeCenter.Y - inputSpriteYOffset);
                     
                 // When the countdown ends, indicators are moved to the world origin, which serves
                 // as their parking position until a player leaves the screen.
                 if (curCountDown <= 0)
-                    inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f();
+                    inputSprites[i].Position = new Vector2f();
             }
         }
         else
@@ -451,28 +453,28 @@ public class Arena : Scene
                     // A player past a side edge and also above the top edge gets the indicator
                     // pinned to that top corner, moved inward by outsideOfBoundsInnset.
                     if (allPlayers[i].Collider.ShapeCenter.Y < CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsOffset)
-                        inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X - (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset,
+                        inputSprites[i].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X - (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset,
                             CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset);
                     else
-                        inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X - (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset
+                        inputSprites[i].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X - (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset
                             , allPlayers[i].Collider.ShapeCenter.Y);
                         
                 }
                 else if (allPlayers[i].Collider.ShapeCenter.X > CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsOffset)
                 {
                     if (allPlayers[i].Collider.ShapeCenter.Y < CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsOffset)
-                        inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsInnset,
+                        inputSprites[i].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsInnset,
                             CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset);
                     else
-                        inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsInnset
+                        inputSprites[i].Position = new Vector2f(CameraManager.Instance.MainCam.Center.X + (CameraManager.Instance.MainCam.Size.X / CameraManager.Instance.CamZoom) - outsideOfBoundsInnset
                             , allPlayers[i].Collider.ShapeCenter.Y);
                 }
                 else if (allPlayers[i].Collider.ShapeCenter.Y < CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsOffset)
                 {
-                    inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f(allPlayers[i].Collider.ShapeCenter.X, CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset);
+                    inputSprites[i].Position = new Vector2f(allPlayers[i].Collider.ShapeCenter.X, CameraManager.Instance.MainCam.Center.Y - (CameraManager.Instance.MainCam.Size.Y / CameraManager.Instance.CamZoom) + outsideOfBoundsInnset);
                 }
                 else
-                inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f();
+                inputSprites[i].Position = new Vector2f();
             }
 
             // Death Animations
@@ -522,7 +524,7 @@ public class Arena : Scene
                 // null.
                 if (allPlayers[i].Collider.ShapeCenter.Y > deathZonePosition + deathZoneOffset)
                 {
-                    inputSprites[(int)allPlayers[i].playerInput].Position = new Vector2f();
+                    inputSprites[i].Position = new Vector2f();
                     allPlayers[i].Collider.OutlineColor = deadPlayerColor;
                     allPlayers[i].playerInput = Player.PlayerInput.Locked;
                     allPlayers[i] = null;

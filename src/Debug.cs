@@ -10,9 +10,9 @@ public static class Debug
         Uncategorized
     }
 
-    public static void Log(string message, Category category = Category.Uncategorized) => Write("Log", message, category);
-    public static void LogWarning(string message, Category category = Category.Uncategorized) => Write("Warning", message, category);
-    public static void LogError(string message, Category category = Category.Uncategorized) => Write("Error", message, category);
+    public static void Log(string message, Category category) => Write("Log", message, category);
+    public static void LogWarning(string message, Category category) => Write("Warning", message, category);
+    public static void LogError(string message, Category category) => Write("Error", message, category);
 
     private static void Write(string level, string message, Category category)
     {

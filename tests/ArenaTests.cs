@@ -1,4 +1,3 @@
-using System.Reflection;
 using SFML.Graphics;
 using SFML.System;
 using SoftBodyPhysics;
@@ -37,11 +36,12 @@ public class ArenaTests
         Assert.Equal(new[] { Player.PlayerInput.ArrowKeys, Player.PlayerInput.Controller1 },
             players.Select(p => p.playerInput));
         // During the countdown each player's own device sprite hangs above it.
-        Sprite[] indicators = (Sprite[])typeof(Arena).GetField("inputSprites", BindingFlags.NonPublic | BindingFlags.Instance)!
-            .GetValue(TestGame.Current)!;
-        Assert.Equal(players[0].Collider.ShapeCenter.X, indicators[1].Position.X);
-        Assert.Equal(players[1].Collider.ShapeCenter.X, indicators[2].Position.X);
-        Assert.Equal(new Vector2f(), indicators[0].Position);
+        foreach (Player player in players)
+        {
+            Texture device = AssetManager.Instance.GetTexture($"{player.playerInput}_NotJoined");
+            Sprite indicator = TestGame.Current.foreground.OfType<Sprite>().Single(s => s.Texture == device);
+            Assert.Equal(player.Collider.ShapeCenter.X, indicator.Position.X);
+        }
 
         // The rest of the 3-2-1 countdown.
         TestGame.RunFor(1.3f);

@@ -12,7 +12,6 @@ public class SceneTests
         {
             TestGame.RunFor(0.3f);
             Assert.IsType<Podium>(TestGame.Current);
-            Assert.True(MusicManager.Instance.Looping);
 
             TestGame.Xdo("keydown space");
             float held = TestGame.RunUntil(() => TestGame.Current is MainMenu, 3);

@@ -87,8 +87,7 @@ namespace SFML.Window
     {
         public enum Axis
         {
-            X,
-            Y
+            X
         }
 
         public static bool IsButtonPressed(uint joystick, uint button) => sfJoystick_isButtonPressed(joystick, button);
