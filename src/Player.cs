@@ -45,7 +45,6 @@ public class Player : GameObject
         this.playerInput = playerInput;
         this.jumpForce = jumpForce;
         this.moveSpeed = moveSpeed;
-        Position = position;
 
         PointMass[] ring = new PointMass[pointCount];
         for (int i = 0; i < pointCount; i++)
