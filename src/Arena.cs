@@ -105,7 +105,7 @@ public class Arena : Scene
         // The origin sits at 30% of the texture height, so the animated band's top edge lines up
         // with the zone position rather than its middle.
         deathZone_mid.Origin = new Vector2f(deathZone_mid.TextureRect.Width / 2, deathZone_mid.TextureRect.Height * 0.3f);
-        deathZone_mid.Position = new Vector2f(0, deathZonePosition);
+        deathZone_mid.Position = new Vector2f(0, deathZonePosition) + universalOffset;
         deathZone_mid.Scale *= 1.5f;
         foreground.Add(deathZone_mid);
 
@@ -119,7 +119,7 @@ public class Arena : Scene
         deathZoneAnimator_left.SyncSpriteTextureWithAnimation();
 
         deathZone_left.Origin = new Vector2f(deathZone_left.TextureRect.Width / 2, deathZone_left.TextureRect.Height * 0.3f);
-        deathZone_left.Position = new Vector2f(0, deathZonePosition);
+        deathZone_left.Position = new Vector2f(-1400, deathZonePosition) + universalOffset;
         deathZone_left.Scale *= 1.5f;
         foreground.Add(deathZone_left);
 
@@ -133,14 +133,14 @@ public class Arena : Scene
         deathZoneAnimator_right.SyncSpriteTextureWithAnimation();
 
         deathZone_right.Origin = new Vector2f(deathZone_right.TextureRect.Width / 2, deathZone_right.TextureRect.Height * 0.3f);
-        deathZone_right.Position = new Vector2f(0, deathZonePosition);
+        deathZone_right.Position = new Vector2f(1400, deathZonePosition) + universalOffset;
         deathZone_right.Scale *= 1.5f;
         foreground.Add(deathZone_right);
 
         // Set Death Zone Sprites
         deathZone_gradient = new Sprite(AssetManager.Instance.GetTexture("DeathZone_Gradient"));
         deathZone_gradient.Origin = new Vector2f(deathZone_gradient.TextureRect.Width / 2, deathZone_gradient.TextureRect.Height * 0.25f);
-        deathZone_gradient.Position = new Vector2f(0, deathZonePosition);
+        deathZone_gradient.Position = new Vector2f(0, deathZonePosition) + universalOffset;
         // The gradient is scaled 10 by 5 so it fills the area below the zone across the whole
         // arena.
         deathZone_gradient.Scale = new Vector2f(10, 5);

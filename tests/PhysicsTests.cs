@@ -85,4 +85,47 @@ public class PhysicsTests : IDisposable
         SoftBodyCollisionManager.Instance.Update();
         Assert.Equal(1, wallOwner.touches);
     }
+
+    [Fact]
+    public void CollisionPushesThePointOutThroughItsNearestEdge()
+    {
+        SoftBody Box(float mass) => new SoftBody(new[]
+        {
+            new PointMass(new Vector2f(0, 0), mass), new PointMass(new Vector2f(100, 0), mass),
+            new PointMass(new Vector2f(100, 100), mass), new PointMass(new Vector2f(0, 100), mass)
+        }, Color.White);
+        SoftBody Wedge(float mass) => new SoftBody(new[]
+        {
+            new PointMass(new Vector2f(40, -50), mass), new PointMass(new Vector2f(60, -50), mass), new PointMass(new Vector2f(50, 10), mass)
+        }, Color.Red);
+
+        // Both move: the tip goes out 11 and the edge gives way 11 the other way.
+        SoftBody box = Box(1);
+        SoftBody wedge = Wedge(0.5f);
+        SoftBodyCollisionManager.Instance.Update();
+        Assert.Equal(new Vector2f(50, -1), wedge.Shape[2].Position);
+        Assert.Equal(new Vector2f(100, 11), box.Shape[1].Position);
+
+        // A fixed tip stays, and the moving edge is pushed back past it.
+        SoftBodyCollisionManager.Instance.allSoftbodies.Clear();
+        box = Box(1);
+        wedge = Wedge(0);
+        SoftBodyCollisionManager.Instance.Update();
+        Assert.Equal(new Vector2f(50, 10), wedge.Shape[2].Position);
+        Assert.Equal(new Vector2f(0, 11), box.Shape[0].Position);
+
+        // The nearest edge is 15 away but only 10 long; the tip leaves straight through it.
+        SoftBodyCollisionManager.Instance.allSoftbodies.Clear();
+        new SoftBody(new[]
+        {
+            new PointMass(new Vector2f(-5, 0), 0), new PointMass(new Vector2f(5, 0), 0),
+            new PointMass(new Vector2f(1000, 100), 0), new PointMass(new Vector2f(-1000, 100), 0)
+        }, Color.White, 0);
+        SoftBody spike = new SoftBody(new[]
+        {
+            new PointMass(new Vector2f(-4, -40)), new PointMass(new Vector2f(8, -40)), new PointMass(new Vector2f(2, 15))
+        }, Color.Red);
+        SoftBodyCollisionManager.Instance.Update();
+        Assert.Equal(new Vector2f(2, -1), spike.Shape[2].Position);
+    }
 }

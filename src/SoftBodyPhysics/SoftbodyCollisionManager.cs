@@ -226,14 +226,14 @@ namespace SoftBodyPhysics
             {
                 if (intruder.Mass == 0)
                 {
-                    closestPointMass1.Position += collisionDirection;
-                    closestPointMass2.Position += collisionDirection;
+                    closestPointMass1.Position -= collisionDirection;
+                    closestPointMass2.Position -= collisionDirection;
                 }
                 else
                 {
                     intruder.Position += collisionDirection;
-                    closestPointMass1.Position += collisionDirection;
-                    closestPointMass2.Position += collisionDirection;
+                    closestPointMass1.Position -= collisionDirection;
+                    closestPointMass2.Position -= collisionDirection;
                 }
             }
 
@@ -291,10 +291,10 @@ namespace SoftBodyPhysics
                 p = lineEnd;
                 q = lineStart;
             }
-            // If the target is farther from p than the segment is long, it lies beyond q, so the
-            // result is clamped to q. For example, with segment (0,0)-(10,0) and target (13,1):
-            // 170 > 100, so (10,0) is returned.
-            if (Utils.SqrDistance(p, targetPoint) > Utils.SqrDistance(p, q))
+            // If the target's projection from p reaches past q, it lies beyond q, so the result is
+            // clamped to q. For example, with segment (0,0)-(10,0) and target (13,1): 130 > 100, so
+            // (10,0) is returned; target (5,20) gives 50 and stays (5,0).
+            if (Utils.Dot(targetPoint - p, q - p) > Utils.SqrDistance(p, q))
             {
                 return q;
             }
