@@ -18,6 +18,23 @@ public class PhysicsTests : IDisposable
         public override void OnSoftBodyColission(SoftBody other) => touches++;
     }
 
+    /// <summary>
+    /// A 100 x 100 box with its top edge on y = 0.
+    /// </summary>
+    private static SoftBody Box(float mass) => new SoftBody(new[]
+    {
+        new PointMass(new Vector2f(0, 0), mass), new PointMass(new Vector2f(100, 0), mass),
+        new PointMass(new Vector2f(100, 100), mass), new PointMass(new Vector2f(0, 100), mass)
+    }, Color.White);
+
+    /// <summary>
+    /// A wedge whose tip is 10 deep below the box's top edge.
+    /// </summary>
+    private static SoftBody Wedge(float mass) => new SoftBody(new[]
+    {
+        new PointMass(new Vector2f(40, -50), mass), new PointMass(new Vector2f(60, -50), mass), new PointMass(new Vector2f(50, 10), mass)
+    }, Color.Red);
+
     [Fact]
     public void PointMassStepSnapsClampsFallsMovesThenDrags()
     {
@@ -65,15 +82,10 @@ public class PhysicsTests : IDisposable
     {
         Recorder wallOwner = new Recorder();
         Recorder wedgeOwner = new Recorder();
-        SoftBody wall = new SoftBody(new[]
-        {
-            new PointMass(new Vector2f(0, 0), 0), new PointMass(new Vector2f(100, 0), 0),
-            new PointMass(new Vector2f(100, 100), 0), new PointMass(new Vector2f(0, 100), 0)
-        }, Color.White, 0) { Parent = wallOwner };
-        SoftBody wedge = new SoftBody(new[]
-        {
-            new PointMass(new Vector2f(40, -50)), new PointMass(new Vector2f(60, -50)), new PointMass(new Vector2f(50, 10))
-        }, Color.Red) { Parent = wedgeOwner };
+        SoftBody wall = Box(0);
+        wall.Parent = wallOwner;
+        SoftBody wedge = Wedge(0.5f);
+        wedge.Parent = wedgeOwner;
 
         SoftBodyCollisionManager.Instance.Update();
         // 10 deep below the top edge, pushed 11 back out through it.
@@ -89,16 +101,6 @@ public class PhysicsTests : IDisposable
     [Fact]
     public void CollisionPushesThePointOutThroughItsNearestEdge()
     {
-        SoftBody Box(float mass) => new SoftBody(new[]
-        {
-            new PointMass(new Vector2f(0, 0), mass), new PointMass(new Vector2f(100, 0), mass),
-            new PointMass(new Vector2f(100, 100), mass), new PointMass(new Vector2f(0, 100), mass)
-        }, Color.White);
-        SoftBody Wedge(float mass) => new SoftBody(new[]
-        {
-            new PointMass(new Vector2f(40, -50), mass), new PointMass(new Vector2f(60, -50), mass), new PointMass(new Vector2f(50, 10), mass)
-        }, Color.Red);
-
         // Both move: the tip goes out 11 and the edge gives way 11 the other way.
         SoftBody box = Box(1);
         SoftBody wedge = Wedge(0.5f);
