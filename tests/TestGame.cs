@@ -28,8 +28,13 @@ public static class TestGame
         SceneManager.Instance.LoadScene(scene);
     }
 
+    /// <summary>
+    /// Time spent between runs, in xdotool or building objects, is not game time: the first frame
+    /// counts from the start of the run.
+    /// </summary>
     public static void RunFor(float seconds)
     {
+        TimeManager.Instance.Update();
         Stopwatch clock = Stopwatch.StartNew();
         do
         {
@@ -42,6 +47,7 @@ public static class TestGame
     /// </summary>
     public static float RunUntil(Func<bool> condition, float maxSeconds)
     {
+        TimeManager.Instance.Update();
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition() && clock.Elapsed.TotalSeconds < maxSeconds)
         {
