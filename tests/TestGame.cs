@@ -28,22 +28,12 @@ public static class TestGame
         SceneManager.Instance.LoadScene(scene);
     }
 
-    /// <summary>
-    /// Time spent between runs, in xdotool or building objects, is not game time: the first frame
-    /// counts from the start of the run.
-    /// </summary>
-    public static void RunFor(float seconds)
-    {
-        TimeManager.Instance.Update();
-        Stopwatch clock = Stopwatch.StartNew();
-        do
-        {
-            Program.RunFrame();
-        } while (clock.Elapsed.TotalSeconds < seconds);
-    }
+    public static void RunFor(float seconds) => RunUntil(() => false, seconds);
 
     /// <summary>
-    /// Runs frames until the condition holds or the time is up; gives the seconds that took.
+    /// Runs frames until the condition holds or the time is up; gives the seconds that took. Time
+    /// spent between runs, in xdotool or building objects, is not game time: the first frame
+    /// counts from the start of the run.
     /// </summary>
     public static float RunUntil(Func<bool> condition, float maxSeconds)
     {
