@@ -35,9 +35,6 @@ public class MainMenu : Scene
     
     private int numberOfPlayers = 0;
     private int playersReady = 0;
-    /// <summary>
-    /// Never read or written in the shown code.
-    /// </summary>
     private int controllerSpriteOffset = 0;
 
     /// <summary>
