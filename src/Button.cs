@@ -164,39 +164,39 @@ public class Button : GameObject
         switch (anchor)
         {
             case Anchor.Center:
-                global::Origin.SetOrigin(buttonRect, Anchor.Center);
+                Origin.SetOrigin(buttonRect, Anchor.Center);
                 break;
 
             case Anchor.Left:
-                global::Origin.SetOrigin(buttonRect, Anchor.Left);
+                Origin.SetOrigin(buttonRect, Anchor.Left);
                 break;
 
             case Anchor.Up:
-                global::Origin.SetOrigin(buttonRect, Anchor.Up);
+                Origin.SetOrigin(buttonRect, Anchor.Up);
                 break;
 
             case Anchor.Right:
-                global::Origin.SetOrigin(buttonRect, Anchor.Right);
+                Origin.SetOrigin(buttonRect, Anchor.Right);
                 break;
 
             case Anchor.Down:
-                global::Origin.SetOrigin(buttonRect, Anchor.Down);
+                Origin.SetOrigin(buttonRect, Anchor.Down);
                 break;
 
             case Anchor.UpLeft:
-                global::Origin.SetOrigin(buttonRect, Anchor.UpLeft);
+                Origin.SetOrigin(buttonRect, Anchor.UpLeft);
                 break;
 
             case Anchor.UpRight:
-                global::Origin.SetOrigin(buttonRect, Anchor.UpRight);
+                Origin.SetOrigin(buttonRect, Anchor.UpRight);
                 break;
 
             case Anchor.DownRight:
-                global::Origin.SetOrigin(buttonRect, Anchor.DownRight);
+                Origin.SetOrigin(buttonRect, Anchor.DownRight);
                 break;
 
             case Anchor.DownLeft:
-                global::Origin.SetOrigin(buttonRect, Anchor.DownLeft);
+                Origin.SetOrigin(buttonRect, Anchor.DownLeft);
                 break;
         }
     }

@@ -1,6 +1,5 @@
 using SFML.Graphics;
 using SFML.System;
-using SoftBodyPhysics;
 
 namespace SoftBodyPhysics
 {
@@ -109,8 +108,8 @@ namespace SoftBodyPhysics
 
             for (int i = 0; i < FixedFrame.Length; i++)
             {
-                Gizmos.DrawCircle(FixedFrame[i], 2, Color.Blue, global::Origin.Anchor.Center);
-                Gizmos.DrawCircle(curFrame[i], 2, Color.White, global::Origin.Anchor.Center);
+                Gizmos.DrawCircle(FixedFrame[i], 2, Color.Blue, Origin.Anchor.Center);
+                Gizmos.DrawCircle(curFrame[i], 2, Color.White, Origin.Anchor.Center);
             }
 
 
