@@ -30,9 +30,9 @@ namespace SoftBodyPhysics
             Gizmos.DrawArrow(point.Position, fixture, Color.Yellow, 50, 30);
             // Hooke's law: with springiness 1 and the point 10 units right of the fixture, the
             // force is 10 units to the left.
-            Vector2f resultForce = -springiness * (point.Position - fixture);
+            Vector2f springForce = -springiness * (point.Position - fixture);
             Vector2f dampingForce = damping * point.Velocity;
-            Vector2f resultingForce = resultForce - dampingForce;
+            Vector2f resultingForce = springForce - dampingForce;
             Vector2f acceleration = resultingForce / point.Mass;
             // Applied to velocity scaled by frame time, unlike the fixed-step motion in PointMass.
             point.Velocity += acceleration * TimeManager.Instance.GetDeltaTime();
