@@ -260,7 +260,7 @@ public class Arena : Scene
 
         // Arena
 
-        Vector2f offset0 = new Vector2f(0, 500+0);
+        Vector2f offset0 = new Vector2f(0, 500);
         offset0 += universalOffset;
         // These platforms are soft bodies built from point masses. Each point mass is registered
         // alongside its body so that all of them take part in the update.
@@ -506,7 +506,7 @@ public class Arena : Scene
                 CameraManager.Instance.MainCam.Center = new Vector2f(CameraManager.Instance.MainCam.Center.X, deathZonePosition - cameraOffset);
 
             // Count Players
-            byte index = 0;
+            byte playerCount = 0;
 
             // Kill Players
             for (int i = 0; i < allPlayers.Length; i++)
@@ -514,10 +514,10 @@ public class Arena : Scene
                 if (allPlayers[i] == null)
                     continue;
 
-                // index counts the players alive at the start of this check, including anyone
+                // playerCount counts the players alive at the start of this check, including anyone
                 // eliminated in this same pass. A single survivor therefore ends the round only on
                 // the next frame.
-                index++;
+                playerCount++;
 
                 // A player is eliminated once their centre drops deathZoneOffset below the zone's
                 // visual line. The outline turns black, input is locked and the slot is set to
@@ -533,7 +533,7 @@ public class Arena : Scene
             }
             
             // Only one player left
-            if (index <= 1)
+            if (playerCount <= 1)
             {
                 // Find Living Players; Locked stays when nobody is left
                 winner = Player.PlayerInput.Locked;
