@@ -325,7 +325,7 @@ public class MainMenu : Scene
             if (!AllJoinedInputDevices[$"Controller{controllerId + 1}"])
             {
                 AllJoinedInputDevices[$"Controller{controllerId + 1}"] = true;
-                inputDevicesSprites[(int)controllerId].Color = ColorManager.Instance.playerColors[(int)controllerId];
+                inputDevicesSprites[(int)controllerId].Color = ColorManager.Instance.playerColors[controllerId];
                 numberOfPlayers++;
             }
             
